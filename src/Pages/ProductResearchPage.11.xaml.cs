@@ -3,11 +3,9 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using TormeVia.Assets.Controls;
 using TormeVia.Pages.Base;
-using XF.Material.Forms.UI.Dialogs;
 
 namespace TormeVia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductResearchPage : CustomPage
     {
         private DataTemplate CreateAliExpressSalesRangeTemplate()
@@ -85,7 +83,8 @@ namespace TormeVia.Pages
                 // Items come from the binding context's SaleDateRangeAliExpress, so the list is
                 // filled only after the template's view gets a context.
                 saleDateRangeAliExpressSt.SetBinding(BindableLayout.ItemsSourceProperty, "SaleDateRangeAliExpress");
-                BindableLayout.SetItemTemplate(saleDateRangeAliExpressSt, CreateSaleDateRangeAliExpressItemTemplate());
+                var itemLoader = new fd.fe();
+                BindableLayout.SetItemTemplate(saleDateRangeAliExpressSt, new DataTemplate(itemLoader.LoadDataTemplate));
 
                 var container = new StackLayout
                 {
@@ -100,6 +99,7 @@ namespace TormeVia.Pages
                 var nameScope = new NameScope();
                 NameScope.SetNameScope(container, nameScope);
                 ((INameScope)nameScope).RegisterName("SaleDateRangeAliExpressSt", saleDateRangeAliExpressSt);
+                itemLoader.parentValues = new object[] { container };
 
                 return container;
             });

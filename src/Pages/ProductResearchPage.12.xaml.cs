@@ -10,6 +10,8 @@ namespace TormeVia.Pages
         {
             internal sealed partial class fe
             {
+                internal object[] parentValues;
+
                 internal object LoadDataTemplate()
                 {
                     var layout = new StackLayout

@@ -1,14 +1,10 @@
-using ModernHttpClient;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using TormeVia.Assets.Controls;
 using TormeVia.Assets.Helpers;
 using TormeVia.Models;
-using TormeVia.Models.ViewModels.TrendResearch;
 using TormeVia.Pages.Base;
-using TormeVia.Pages.ProductSearchPages;
-using TormeVia.ServerComunication;
 using TormeVia.Services;
 
 namespace TormeVia.Pages
@@ -52,10 +48,11 @@ namespace TormeVia.Pages
                     StyleId = "SaleDateData1"
                 };
                 ((INameScope)nameScope).RegisterName("SaleDateData1", saleDateData1);
+                SaleDateData1 = saleDateData1;
                 // The list fills from the bound item's SaleDateRange collection; each entry is
-                // rendered by CreateSaleDateItemTemplate.
+                // rendered by CreateSaleDateItem.
                 saleDateData1.SetBinding(BindableLayout.ItemsSourceProperty, "SaleDateRange");
-                BindableLayout.SetItemTemplate(saleDateData1, CreateSaleDateItemTemplate());
+                BindableLayout.SetItemTemplate(saleDateData1, new DataTemplate(CreateSaleDateItem));
                 container.Children.Add(saleDateData1);
 
                 return container;

@@ -3,6 +3,7 @@ using Rg.Plugins.Popup.Extensions;
 using TormeVia.Assets.Helpers;
 using TormeVia.Pages.Base;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace TormeVia.Pages
@@ -80,9 +81,10 @@ namespace TormeVia.Pages
                 Orientation = StackOrientation.Vertical
             };
             connectSocial.SetBinding(BindableLayout.ItemsSourceProperty, "ShippingLocations");
-            // Each entry of ShippingLocations gets its own view from CreateShippingLocationItem,
+            // Each entry of ShippingLocations gets its own view from en.eo, which finds ConnectSocial1 in the page's scope,
             // rebuilt whenever the bound collection changes.
-            BindableLayout.SetItemTemplate(connectSocial, new DataTemplate(CreateShippingLocationItem));
+            NameScope.GetNameScope(this).RegisterName("ConnectSocial1", connectSocial);
+            BindableLayout.SetItemTemplate(connectSocial, new DataTemplate(new en.eo { parentValues = new object[] { this } }.LoadDataTemplate));
             container.Children.Add(connectSocial);
 
             return container;

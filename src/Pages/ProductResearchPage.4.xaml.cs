@@ -5,8 +5,6 @@ using Xamarin.Forms.Xaml;
 using TormeVia.Pages.Base;
 using TormeVia.Assets.Controls;
 using TormeVia.Assets.Helpers;
-using TormeVia.Assets.Converters;
-using XF.Material.Forms.UI;
 
 namespace TormeVia.Pages
 {
@@ -79,7 +77,8 @@ namespace TormeVia.Pages
                 Orientation = StackOrientation.Vertical
             };
             conditionsList.SetBinding(BindableLayout.ItemsSourceProperty, "Conditions");
-            BindableLayout.SetItemTemplate(conditionsList, new DataTemplate(CreateConditionItem));
+            BindableLayout.SetItemTemplate(conditionsList, CreateConditionTemplate());
+            ConditionsList = conditionsList;
 
             var group = new StackLayout
             {

@@ -5,14 +5,11 @@ using TormeVia.Assets.Controls;
 using TormeVia.Assets.Helpers;
 using TormeVia.Models;
 using TormeVia.Pages.Base;
-using TormeVia.Pages.ProductCategory;
-using TormeVia.Pages.Shared;
 using TormeVia.Services;
-using TormeVia.Services.ServiceModels;
 using TormeVia.ViewModels;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using static TormeVia.Methods.AppMethods;
 
 namespace TormeVia.Pages
 {
@@ -92,6 +89,7 @@ namespace TormeVia.Pages
                 // Each item must expose a ShippingType collection; BindableLayout builds a child
                 // for every element at once, with no virtualization or scrolling.
                 shippingTypest.SetBinding(BindableLayout.ItemsSourceProperty, "ShippingType");
+                NameScope.GetNameScope(this).RegisterName("ShippingTypest", shippingTypest);
                 BindableLayout.SetItemTemplate(shippingTypest, CreateShippingTypeItemTemplate());
 
                 var container = new StackLayout

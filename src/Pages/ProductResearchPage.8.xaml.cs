@@ -1,31 +1,17 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DLToolkit.Forms.Controls;
-using TormeVia.Assets.Singleton;
 using TormeVia.Assets.Helpers;
-using TormeVia.Assets.Components;
-using TormeVia.Assets.Converters;
-using TormeVia.Assets.Global;
 using TormeVia.Assets.Controls;
 using TormeVia.Pages.Base;
 using Rg.Plugins.Popup.Extensions;
-using TormeVia.Pages.ChildPages;
 using TormeVia.Pages.Popups;
-using XF.Material.Forms.UI.Dialogs;
-using TormeVia.Models.Request;
-using TormeVia.Models.Response;
-using TormeVia.Assets.Enums;
-using static TormeVia.Pages.Modals.ProductTotalPopup;
 using Microcharts;
-using TormeVia.Models.Charts;
-using static TormeVia.Pages.Modals.ProductResearchPriceSortModal;
-using TormeVia.Pages.Modals;
 using SkiaSharp;
 using Autofac;
 
 namespace TormeVia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductResearchPage : CustomPage
     {
         /// <summary>

@@ -2,21 +2,13 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using TormeVia.Pages.Base;
-using TormeVia.ViewModel;
 using TormeVia.Assets.Controls;
 using TormeVia.Assets.Helpers;
 
 namespace TormeVia.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Pages/ProductResearchPage.xaml")]
 	public partial class ProductResearchPage : CustomPage
 	{
-		public ProductResearchPage()
-		{
-			InitializeComponent();
-		}
-
 		/// <summary>
 		/// Each call builds a new template; its factory runs once per realized item, so every item
 		/// gets its own entries bound to the minimum and maximum supplier price of its binding

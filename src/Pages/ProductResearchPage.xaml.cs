@@ -7,7 +7,6 @@ using TormeVia.Pages.Base;
 
 namespace TormeVia.Pages
 {
-	[XamlFilePath("Pages/ProductResearchPage.xaml")]
 	public partial class ProductResearchPage : CustomPage
 	{
 		public ProductResearchPage ()
@@ -15,7 +14,24 @@ namespace TormeVia.Pages
 			// Creates the named views and arrows from the XAML; every field used below is null
 			// until this has run.
 			InitializeComponent ();
+			expandableView.SecondaryViewTemplate = new DataTemplate(CreateShippingLocationsItem);
+			saledateexpandableView.SecondaryViewTemplate = CreateSaleDateTemplate();
+			ListingTypeexpandableView.SecondaryViewTemplate = new DataTemplate(new ep { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+			ConditionexpandableView.SecondaryViewTemplate = new DataTemplate(CreateConditionGroupItem);
+			PriceexpandableView.SecondaryViewTemplate = new DataTemplate(LoadPriceRangeTemplate);
+			FeedBackexpandableView.SecondaryViewTemplate = new DataTemplate(LoadFeedbackRangeTemplate);
+			ExcludePhaseexpandableView.SecondaryViewTemplate = CreateExcludePhaseTemplate();
+			ShippingTypeexpandableView.SecondaryViewTemplate = CreateShippingTypeTemplate();
+			PriceExpressexpandableView.SecondaryViewTemplate = CreatePriceRangeTemplate();
+			StoreFeedbackexpressexpandableView.SecondaryViewTemplate = CreateFeedbackRangeTemplate();
+			RatingexpressexpandableView.SecondaryViewTemplate = CreateAliExpressRatingTemplate();
+			VoteExpressexpandableView.SecondaryViewTemplate = CreateAliExpressVotesTemplate();
+			NumberOfSalesExpressexpandableView.SecondaryViewTemplate = CreateAliExpressSalesRangeTemplate();
+			SaleDateRangeAliExpressExpandableView.SecondaryViewTemplate = CreateSaleDateRangeAliExpressTemplate();
 		}
+
+		// The lists the filter rows find their commands through; each is set when its section is built.
+		private StackLayout SaleDateData1, ListingType, ConditionsList;
 
 		protected override void OnAppearing()
 		{

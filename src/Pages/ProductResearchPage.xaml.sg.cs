@@ -10,6 +10,8 @@ namespace TormeVia.Pages
         {
             internal sealed partial class eo
             {
+                internal object[] parentValues;
+
                 internal object LoadDataTemplate()
                 {
                     var countryLayout = new StackLayout();
@@ -94,6 +96,7 @@ namespace TormeVia.Pages
                 ((INameScope)nameScope).RegisterName("ListingType", listingTypeLayout);
                 if (listingTypeLayout.StyleId == null)
                     listingTypeLayout.StyleId = "ListingType";
+                root.ListingType = listingTypeLayout;
                 layout.Spacing = 0d;
                 layout.Padding = new Thickness(0d);
 
@@ -138,6 +141,8 @@ namespace TormeVia.Pages
                 public eq()
                 {
                 }
+
+                internal object LoadDataTemplate() => root.CreateListingTypeItem();
             }
         }
     }

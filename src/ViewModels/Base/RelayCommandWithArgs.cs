@@ -41,7 +41,7 @@ namespace TormeVia.ViewModels.Base
     {
         private Func<T, Task> actionExecute;
 
-        public RelayCommandWithArgsAsync(Func<T, Task> action, ViewModel vm, string message = null) : base(vm, message)
+        public RelayCommandWithArgsAsync(Func<T, Task> action, ViewModel vm = null, string message = null) : base(vm, message)
         {
             this.actionExecute = action;
         }

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace TormeVia.Assets.Controls
+{
+    public class CustomEntry : Entry
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace TormeVia.Models.Enum
+{
+    public enum SideNavigationEnums
+    {
+        Dashboard,
+        Product_Research,
+        Competitor_Research,
+        Logout
+    }
+
+    public enum ToolbarItemEnum
+    {
+        EBAY_VIEW
+    }
+}
