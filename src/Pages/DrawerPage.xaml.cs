@@ -1,0 +1,14 @@
+using TormeVia.Pages.Base;
+using Xamarin.Forms.Xaml;
+
+namespace TormeVia.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DrawerPage : CustomPage
+    {
+        public DrawerPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
