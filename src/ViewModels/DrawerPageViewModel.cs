@@ -6,7 +6,6 @@ using System.Windows.Input;
 using TormeVia.Assets.Helpers;
 using TormeVia.Models;
 using TormeVia.Models.Enum;
-using TormeVia.Models.Static;
 using TormeVia.Services.AppServices;
 using TormeVia.Services.Data;
 using TormeVia.ViewModels.Base;
@@ -64,11 +63,10 @@ namespace TormeVia.ViewModels
                         return;
                     // The drawer is closed before any navigation starts.
                     Navigation.CloseDrawerMenu();
-                    // Product_Research is not handled by any branch, so tapping it only closes the
-                    // drawer.
-                    if (arg.NavigationType == SideNavigationEnums.Dashboard)
+                    if (arg.NavigationType == SideNavigationEnums.Dashboard || arg.NavigationType == SideNavigationEnums.Product_Research)
                     {
-                        // Dashboard goes back to the root page rather than pushing a new one.
+                        // Dashboard and Product_Research go back to the root page, the product
+                        // research page, rather than pushing a new one.
                         await Navigation.PopToRootAsync();
                     }
                     else if (arg.NavigationType == SideNavigationEnums.Competitor_Research)
