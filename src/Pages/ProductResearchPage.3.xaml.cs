@@ -81,8 +81,8 @@ namespace TormeVia.Pages
                 Orientation = StackOrientation.Vertical
             };
             connectSocial.SetBinding(BindableLayout.ItemsSourceProperty, "ShippingLocations");
-            // Each entry of ShippingLocations gets its own view from en.eo, which finds ConnectSocial1 in the page's scope,
-            // rebuilt whenever the bound collection changes.
+            // Each entry of ShippingLocations gets its own view from en.eo (which finds
+            // ConnectSocial1 in the page's scope), rebuilt whenever the bound collection changes.
             NameScope.GetNameScope(this).RegisterName("ConnectSocial1", connectSocial);
             BindableLayout.SetItemTemplate(connectSocial, new DataTemplate(new en.eo { parentValues = new object[] { this } }.LoadDataTemplate));
             container.Children.Add(connectSocial);

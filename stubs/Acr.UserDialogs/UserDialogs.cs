@@ -6,15 +6,9 @@ namespace Acr.UserDialogs
 {
     public enum MaskType { Black, Clear, Gradient, None }
 
-    public interface IUserDialogs
+    public class UserDialogs
     {
-        IDisposable Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null);
-        void Toast(string message);
-    }
-
-    public class UserDialogs : IUserDialogs
-    {
-        public static IUserDialogs Instance { get; set; } = new UserDialogs();
+        public static UserDialogs Instance { get; } = new UserDialogs();
 
         /// <summary>Titles of the loading dialogs open now, the newest last.</summary>
         public System.Collections.Generic.List<string> OpenLoadings { get; } = new System.Collections.Generic.List<string>();

@@ -32,14 +32,12 @@ namespace Phone
             while (PopupNavigation.Instance.PopupStack.Count > 0)
                 PopupNavigation.Instance.PopAsync();
             CrossConnectivity.Current.IsConnected = true;
-            ((UserDialogs)UserDialogs.Instance).LastToast = null;
+            UserDialogs.Instance.LastToast = null;
             Screen = Run(() => new App());
         }
 
         /// <summary>What the phone shows after the last command.</summary>
         public string Screen { get; private set; }
-
-        public App App => (App)Application.Current;
 
         /// <summary>Carries out one command line and answers the screen it leads to.</summary>
         public string Command(string line)
@@ -155,7 +153,7 @@ namespace Phone
             }
             if (alert != null)
                 screen.AppendLine($"!! alert \"{alert.Title}\": {alert.Message}" + (alert.Accept != null ? $" [{alert.Accept}]" : "") + $" [{alert.Cancel}]");
-            var dialogs = (UserDialogs)UserDialogs.Instance;
+            var dialogs = UserDialogs.Instance;
             if (dialogs.LastToast != null)
                 screen.AppendLine("toast: " + dialogs.LastToast);
             if (dialogs.OpenLoadings.Count > 0)

@@ -22,8 +22,6 @@ namespace Rg.Plugins.Popup.Pages
 
         public Animations.IPopupAnimation Animation { get; set; }
 
-        public bool CloseWhenBackgroundIsClicked { get; set; } = true;
-
         /// <summary>A tap outside the popup: closes it when OnBackgroundClicked answers true.</summary>
         public async Task SendBackgroundClick()
         {
@@ -31,7 +29,7 @@ namespace Rg.Plugins.Popup.Pages
                 await PopupNavigation.Instance.RemovePageAsync(this);
         }
 
-        protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
+        protected virtual bool OnBackgroundClicked() => true;
     }
 }
 

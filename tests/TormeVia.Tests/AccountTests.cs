@@ -122,5 +122,15 @@ namespace TormeVia.Tests
             phone.Type("Password", "cat-pass");
             Assert.StartsWith("== Product research ==", phone.Tap("button \"Login\""));
         }
+
+        [Fact]
+        public void PaidRegistrationOfAKnownEmailGoesWrong()
+        {
+            var phone = Registration("ann@example.com");
+            CrossInAppBilling.Current.NextPurchase = new InAppBillingPurchase();
+            var screen = phone.Tap("button \"Register\"");
+            Assert.StartsWith("== Registration ==", screen);
+            Assert.Contains("toast: Something went wrong", screen);
+        }
     }
 }
