@@ -17,7 +17,6 @@ namespace TormeVia.Assets.Validations
     {
         private T _value;
         private List<string> _errors = new List<string>();
-        private bool _isValid = true;
 
         public List<IValidationRule<T>> Validations { get; } = new List<IValidationRule<T>>();
 
@@ -36,17 +35,10 @@ namespace TormeVia.Assets.Validations
         /// <summary>The first broken rule's message, for the page to show.</summary>
         public string ErrorMessage => Errors.FirstOrDefault();
 
-        public bool IsValid
-        {
-            get => _isValid;
-            private set { _isValid = value; OnPropertyChanged(); }
-        }
-
         public bool Validate()
         {
             Errors = Validations.Where(v => !v.Check(Value)).Select(v => v.ValidationMessage).ToList();
-            IsValid = !Errors.Any();
-            return IsValid;
+            return !Errors.Any();
         }
     }
 
