@@ -264,7 +264,7 @@ namespace TormeVia.ViewModels
             }
             catch (Exception ex)
             {
-
+                UserDialogs.Instance.Toast("Something went wrong");
             }
         }
         #endregion

@@ -151,7 +151,7 @@ namespace TormeVia.ViewModels
         #region Methods
         /// <summary>
         /// Rebuilds the seller list and chart on each appearance. An exception stops the work
-        /// partway and also skips ShowProductsMsg.
+        /// partway, skips ShowProductsMsg and shows "Something went wrong".
         /// </summary>
         public void BindData()
         {
@@ -171,7 +171,7 @@ namespace TormeVia.ViewModels
             }
             catch (Exception ex)
             {
-
+                UserDialogs.Instance.Toast("Something went wrong");
             }
         }
         /// <summary>

@@ -1312,9 +1312,9 @@ namespace TormeVia.ViewModels
         }
 
         /// <summary>
-        /// Fire-and-forget async void: nothing returned for the caller to await, and every
-        /// exception, including a null selection or a failed proxy call, is swallowed by the catch
-        /// below, so a failed search shows no error and stays on this page.
+        /// Fire-and-forget async void: nothing returned for the caller to await. A failed proxy
+        /// call comes back as null and reaches the dashboard; any exception, such as a null
+        /// selection, is caught below, shown as "Something went wrong", and stays on this page.
         /// </summary>
         public async void SearchProduct()
         {
@@ -1336,7 +1336,7 @@ namespace TormeVia.ViewModels
                         {
                             // Each Selected* value dereferenced here is set by the Bind methods in
                             // OnAppearing; running a search before the page has appeared would
-                            // throw a NullReferenceException that the catch hides.
+                            // throw a NullReferenceException that the catch shows as an error.
                             productDetail = await CustomProxy.Searching(
                                             SearchText,
                                             SelectedShippingLocation.CountryCode,
@@ -1380,7 +1380,7 @@ namespace TormeVia.ViewModels
             }
             catch (Exception)
             {
-
+                UserDialogs.Instance.Toast("Something went wrong");
             }
         }
 

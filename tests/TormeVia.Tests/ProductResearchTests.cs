@@ -64,6 +64,12 @@ namespace TormeVia.Tests
             Assert.Contains("britbargains", screen);
             Assert.DoesNotContain("gadgetworld", screen);
             Assert.DoesNotContain("No sellers found", screen);
+
+            phone.Command("back");
+            phone.Type("Search products", "earbuds & case");
+            screen = phone.Tap("button \"Search\"");
+            Assert.Contains("britbargains | Earbuds & charging case", screen);
+            Assert.DoesNotContain("earbuds sport", screen);
         }
 
         [Fact]

@@ -32,27 +32,27 @@ namespace TormeVia.Services.Data
         {
             try
             {
-                string url = string.Format(AppConst.GetPrductSearchIndexUrl, keywords, location, type, condition, userid);
+                string url = string.Format(AppConst.GetPrductSearchIndexUrl, HttpUtility.UrlEncode(keywords), location, type, condition, userid);
                 if (!string.IsNullOrEmpty(min))
                 {
-                    url += "&min=" + min;
+                    url += "&min=" + HttpUtility.UrlEncode(min);
                 }
                 if (!string.IsNullOrEmpty(max))
                 {
-                    url += "&max=" + max;
+                    url += "&max=" + HttpUtility.UrlEncode(max);
                 }
                 if (!string.IsNullOrEmpty(negative))
                 {
-                    url += "&negative=" + negative;
+                    url += "&negative=" + HttpUtility.UrlEncode(negative);
                 }
 
                 if (!string.IsNullOrEmpty(minFeedback))
                 {
-                    url += "&minFeedback=" + minFeedback;
+                    url += "&minFeedback=" + HttpUtility.UrlEncode(minFeedback);
                 }
                 if (!string.IsNullOrEmpty(maxFeedback))
                 {
-                    url += "&maxFeedback=" + maxFeedback;
+                    url += "&maxFeedback=" + HttpUtility.UrlEncode(maxFeedback);
                 }
                 var response = await ProxyBase<ProductSearchModel>.Get(url, false, false);
 
@@ -71,7 +71,7 @@ namespace TormeVia.Services.Data
         {
             try
             {
-                string url = string.Format(AppConst.GetCompititorSearchIndexUrl, competitor, userid);
+                string url = string.Format(AppConst.GetCompititorSearchIndexUrl, HttpUtility.UrlEncode(competitor), userid);
 
                 if (!string.IsNullOrEmpty(range))
                 {
