@@ -6,9 +6,9 @@ namespace TormeVia.Pages
 {
 	public partial class ProductResearchPage : CustomPage
 	{
-        private sealed partial class fd
+        private sealed partial class SaleDateRangeAliExpressRows
         {
-            internal sealed partial class fe
+            internal sealed partial class RowLoader
             {
                 internal object[] parentValues;
 

@@ -83,7 +83,7 @@ namespace TormeVia.Pages
                 // Items come from the binding context's SaleDateRangeAliExpress, so the list is
                 // filled only after the template's view gets a context.
                 saleDateRangeAliExpressSt.SetBinding(BindableLayout.ItemsSourceProperty, "SaleDateRangeAliExpress");
-                var itemLoader = new fd.fe();
+                var itemLoader = new SaleDateRangeAliExpressRows.RowLoader();
                 BindableLayout.SetItemTemplate(saleDateRangeAliExpressSt, new DataTemplate(itemLoader.LoadDataTemplate));
 
                 var container = new StackLayout

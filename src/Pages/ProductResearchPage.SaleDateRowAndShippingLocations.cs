@@ -81,10 +81,10 @@ namespace TormeVia.Pages
                 Orientation = StackOrientation.Vertical
             };
             connectSocial.SetBinding(BindableLayout.ItemsSourceProperty, "ShippingLocations");
-            // Each entry of ShippingLocations gets its own view from en.eo (which finds
+            // Each entry of ShippingLocations gets its own view from ShippingLocationRows.RowLoader (which finds
             // ConnectSocial1 in the page's scope), rebuilt whenever the bound collection changes.
             NameScope.GetNameScope(this).RegisterName("ConnectSocial1", connectSocial);
-            BindableLayout.SetItemTemplate(connectSocial, new DataTemplate(new en.eo { parentValues = new object[] { this } }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(connectSocial, new DataTemplate(new ShippingLocationRows.RowLoader { parentValues = new object[] { this } }.LoadDataTemplate));
             container.Children.Add(connectSocial);
 
             return container;

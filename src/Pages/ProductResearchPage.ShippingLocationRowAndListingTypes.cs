@@ -1,14 +1,15 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using TormeVia.Pages.Base;
 
 namespace TormeVia.Pages
 {
-    public partial class ProductResearchPage : global::TormeVia.Pages.Base.CustomPage
+    public partial class ProductResearchPage : CustomPage
     {
-        private sealed partial class en
+        private sealed partial class ShippingLocationRows
         {
-            internal sealed partial class eo
+            internal sealed partial class RowLoader
             {
                 internal object[] parentValues;
 
@@ -78,14 +79,10 @@ namespace TormeVia.Pages
             }
         }
 
-        private sealed partial class ep
+        private sealed partial class ListingTypeSection
         {
             internal object[] parentValues;
-            internal global::TormeVia.Pages.ProductResearchPage root;
-
-            public ep()
-            {
-            }
+            internal ProductResearchPage root;
 
             internal object LoadDataTemplate()
             {
@@ -123,7 +120,7 @@ namespace TormeVia.Pages
                 parents[1] = listingTypeLayout;
                 parents[2] = layout;
                 Array.Copy(parentValues, 0, parents, 3, parentValues.Length);
-                var item = new eq();
+                var item = new RowLoader();
                 item.parentValues = parents;
                 item.root = root;
                 ((IDataTemplate)itemTemplate).LoadTemplate = item.LoadDataTemplate;
@@ -133,14 +130,10 @@ namespace TormeVia.Pages
                 return layout;
             }
 
-            internal sealed partial class eq
+            internal sealed partial class RowLoader
             {
                 internal object[] parentValues;
-                internal global::TormeVia.Pages.ProductResearchPage root;
-
-                public eq()
-                {
-                }
+                internal ProductResearchPage root;
 
                 internal object LoadDataTemplate() => root.CreateListingTypeItem();
             }

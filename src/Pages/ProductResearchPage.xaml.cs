@@ -16,7 +16,7 @@ namespace TormeVia.Pages
 			InitializeComponent ();
 			expandableView.SecondaryViewTemplate = new DataTemplate(CreateShippingLocationsItem);
 			saledateexpandableView.SecondaryViewTemplate = CreateSaleDateTemplate();
-			ListingTypeexpandableView.SecondaryViewTemplate = new DataTemplate(new ep { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+			ListingTypeexpandableView.SecondaryViewTemplate = new DataTemplate(new ListingTypeSection { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
 			ConditionexpandableView.SecondaryViewTemplate = new DataTemplate(CreateConditionGroupItem);
 			PriceexpandableView.SecondaryViewTemplate = new DataTemplate(LoadPriceRangeTemplate);
 			FeedBackexpandableView.SecondaryViewTemplate = new DataTemplate(LoadFeedbackRangeTemplate);
