@@ -73,19 +73,20 @@ namespace TormeVia.Pages
             separator.HorizontalOptions = LayoutOptions.FillAndExpand;
             container.Children.Add(separator);
 
-            var connectSocial = new StackLayout
+            var shippingLocationsList = new StackLayout
             {
-                StyleId = "ConnectSocial1",
+                StyleId = "ShippingLocationsList",
                 Padding = new Thickness(10d),
                 Spacing = 10d,
                 Orientation = StackOrientation.Vertical
             };
-            connectSocial.SetBinding(BindableLayout.ItemsSourceProperty, "ShippingLocations");
-            // Each entry of ShippingLocations gets its own view from ShippingLocationRows.RowLoader (which finds
-            // ConnectSocial1 in the page's scope), rebuilt whenever the bound collection changes.
-            NameScope.GetNameScope(this).RegisterName("ConnectSocial1", connectSocial);
-            BindableLayout.SetItemTemplate(connectSocial, new DataTemplate(new ShippingLocationRows.RowLoader { parentValues = new object[] { this } }.LoadDataTemplate));
-            container.Children.Add(connectSocial);
+            shippingLocationsList.SetBinding(BindableLayout.ItemsSourceProperty, "ShippingLocations");
+            // Each entry of ShippingLocations gets its own view from ShippingLocationRows.RowLoader
+            // (which finds ShippingLocationsList in the page's scope), rebuilt whenever the bound
+            // collection changes.
+            NameScope.GetNameScope(this).RegisterName("ShippingLocationsList", shippingLocationsList);
+            BindableLayout.SetItemTemplate(shippingLocationsList, new DataTemplate(new ShippingLocationRows.RowLoader { parentValues = new object[] { this } }.LoadDataTemplate));
+            container.Children.Add(shippingLocationsList);
 
             return container;
         }

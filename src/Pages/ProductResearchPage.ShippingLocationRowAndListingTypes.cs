@@ -25,10 +25,10 @@ namespace TormeVia.Pages
 
                     var selectTap = new TapGestureRecognizer();
                     // The tap command lives on the page's view model, not on the country item, so
-                    // the source is the element named "ConnectSocial1", found by walking outward
-                    // through the enclosing scopes.
-                    var socialSource = FindReference("ConnectSocial1", countryLayout);
-                    selectTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.SelectLocationCommand", source: socialSource));
+                    // the source is the element named "ShippingLocationsList", found by walking
+                    // outward through the enclosing scopes.
+                    var listSource = FindReference("ShippingLocationsList", countryLayout);
+                    selectTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.SelectLocationCommand", source: listSource));
                     // "." passes the whole tapped country item as the command parameter, so the
                     // command receives the item, not just its name or icon.
                     selectTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
