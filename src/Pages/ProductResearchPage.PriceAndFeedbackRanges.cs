@@ -36,7 +36,7 @@ namespace TormeVia.Pages
             var entry = new CustomEntry
             {
                 Placeholder = placeholder,
-                Keyboard = new KeyboardTypeConverter().ConvertFromInvariantString("Numeric") as Keyboard,
+                Keyboard = Keyboard.Numeric,
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
             // Dynamic resource lookup means the style is resolved from the nearest resource
@@ -47,7 +47,7 @@ namespace TormeVia.Pages
             // silently rather than throwing.
             entry.SetBinding(Entry.TextProperty, bindingPath);
 
-            var cel = new StackLayout
+            var row = new StackLayout
             {
                 Spacing = 15,
                 Orientation = StackOrientation.Horizontal,
@@ -62,7 +62,7 @@ namespace TormeVia.Pages
 
             return new Frame
             {
-                Content = cel,
+                Content = row,
                 HasShadow = false,
                 Padding = new Thickness(15, 2, 15, 2),
                 CornerRadius = 6,

@@ -753,9 +753,7 @@ namespace TormeVia.ViewModels
             {
                 // A non-ToolbarItemModel argument turns into null here, and the switch below then
                 // throws on SelectedView.ToolItem.
-                var req = (args as ToolbarItemModel);
-
-                SelectedView = req;
+                SelectedView = args as ToolbarItemModel;
 
                 switch (SelectedView.ToolItem)
                 {
